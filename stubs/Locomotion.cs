@@ -1,0 +1,18 @@
+// Stand-in for the Locomotion asset: hands speed and direction to the animator.
+using UnityEngine;
+
+public class Locomotion
+{
+	Animator animator;
+
+	public Locomotion(Animator animator)
+	{
+		this.animator = animator;
+	}
+
+	public void Do(float speed, float direction)
+	{
+		animator.SetFloat("Speed", speed);
+		animator.SetFloat("Direction", direction);
+	}
+}
