@@ -196,21 +196,6 @@ public class GamePlay : MonoBehaviour {
 	{
 		Screen.orientation= ScreenOrientation.LandscapeLeft;
 
-		if (levels [levelNo-1].levelType == LevelType.Time)
-		{
-			if (myTimer > 0) 
-			{
-				ConvertTimer ();		
-			} else 
-			{
-				if (!isComplete) 
-				{
-					txt_time.text = "00:00";	
-				}
-			}
-		}
-
-
 		// isComplete makes only one outcome fire. Timed levels fail at zero and win early if every
 		// enemy is killed first.
 		if (levels [levelNo-1].levelType == LevelType.Time) 
