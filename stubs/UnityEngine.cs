@@ -18,12 +18,15 @@ namespace UnityEngine
 		internal static List<(GameObject item, float due)> doomed = new();
 		internal static KeyCode[] keys = { };
 
+		internal static IEnumerable<GameObject> Live => objects.Where(g => g.activeInHierarchy);
+		internal static IEnumerable<Component> LiveComponents => Live.SelectMany(g => g.comps);
+
 		public static void Frame(float seconds, params KeyCode[] held)
 		{
 			keys = held;
 			Time.deltaTime = seconds * Time.timeScale;
 			Time.time += Time.deltaTime;
-			var live = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.comps).OfType<MonoBehaviour>().Where(b => b.enabled).ToList();
+			var live = LiveComponents.OfType<MonoBehaviour>().Where(b => b.enabled).ToList();
 			foreach (var b in live.Where(b => !b.started))
 			{
 				b.started = true;
@@ -76,7 +79,7 @@ namespace UnityEngine
 
 		public static void Destroy(GameObject item, float delay = 0) => Host.doomed.Add((item, Time.time + delay));
 
-		public static Object FindObjectOfType(Type type) => Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.comps).FirstOrDefault(type.IsInstanceOfType);
+		public static Object FindObjectOfType(Type type) => Host.LiveComponents.FirstOrDefault(type.IsInstanceOfType);
 	}
 
 	public class GameObject : Object
@@ -131,10 +134,9 @@ namespace UnityEngine
 
 		public bool CompareTag(string value) => tag == value;
 
-		static IEnumerable<GameObject> Live => Host.objects.Where(g => g.activeInHierarchy);
-		public static GameObject Find(string name) => Live.FirstOrDefault(g => g.name == name);
-		public static GameObject FindGameObjectWithTag(string value) => Live.FirstOrDefault(g => g.tag == value);
-		public static GameObject[] FindGameObjectsWithTag(string value) => Live.Where(g => g.tag == value).ToArray();
+		public static GameObject Find(string name) => Host.Live.FirstOrDefault(g => g.name == name);
+		public static GameObject FindGameObjectWithTag(string value) => Host.Live.FirstOrDefault(g => g.tag == value);
+		public static GameObject[] FindGameObjectsWithTag(string value) => Host.Live.Where(g => g.tag == value).ToArray();
 
 		internal void Wake()
 		{
