@@ -229,7 +229,7 @@ public class GamePlay : MonoBehaviour {
 		{
 			myTimer -= Time.deltaTime;
 			var minutes = Mathf.Floor (myTimer / 60).ToString ("00");
-			var seconds = (myTimer % 60).ToString ("00");
+			var seconds = Mathf.Floor (myTimer % 60).ToString ("00");
 			txt_time.text = minutes + ":" + seconds;
 		}
 	}
@@ -312,7 +312,7 @@ public class GamePlay : MonoBehaviour {
 	/// </summary>
 	public IEnumerator ILevelFailed (float time)
 	{
-		yield return new WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (time);
 		timeStop = true;
 		players [pId].GetComponent<vShooterMeleeInput> ().horizontalInput.useInput = false;
 		players [pId].GetComponent<vShooterMeleeInput> ().verticallInput.useInput = false;

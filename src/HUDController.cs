@@ -23,8 +23,8 @@ public class HUDController : MonoBehaviour {
 	// Update is called once per frame
 	void Update () 
 	{
-		// Eases toward the health fraction using fixedDeltaTime, so the rate ignores frame time.
+		// Eases toward the health fraction at a rate scaled by frame time.
 		healthSlider.fillAmount = Mathf.Lerp (healthSlider.fillAmount,cntrl.currentHealth / cntrl.maxHealth,
-			1f * Time.fixedDeltaTime);
+			1f * Time.deltaTime);
 	}
 }

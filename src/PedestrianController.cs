@@ -25,11 +25,11 @@ public class PedestrianController : MonoBehaviour
     }
 
     /// <summary>
-    /// Reports the world z velocity to the AI as forward speed.
+    /// Reports the velocity along the facing direction to the AI as forward speed.
     /// </summary>
     void UpdateSpeed(out float carSpeed)
     {
-        carSpeed = body.velocity.z;
+        carSpeed = Vector3.Dot(body.velocity, transform.forward);
     }
 
     void OnAIUpdate(float steering, float brake, float throttle, bool isUpSideDown)

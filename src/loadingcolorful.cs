@@ -25,7 +25,7 @@ public class loadingcolorful : MonoBehaviour {
 	void Update(){		
 		if (imageComp.fillAmount != 1f) {		
 			imageComp.fillAmount = imageComp.fillAmount + (Time.deltaTime * speed);
-		} else {
+		} else if (async != null) {
 			async.allowSceneActivation = true;
 		}
 

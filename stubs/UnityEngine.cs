@@ -205,6 +205,7 @@ namespace UnityEngine
 	{
 		public Vector3 position;
 		public Quaternion rotation;
+		public Vector3 forward = new Vector3(0, 0, 1);
 		Transform up;
 		internal List<Transform> kids = new();
 
@@ -270,6 +271,8 @@ namespace UnityEngine
 			this.y = y;
 			this.z = z;
 		}
+
+		public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 	}
 
 	public struct Quaternion
@@ -292,7 +295,7 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		public static float time, deltaTime, timeScale = 1, fixedDeltaTime = 0.02f;
+		public static float time, deltaTime, timeScale = 1;
 	}
 
 	public static class Application

@@ -171,7 +171,7 @@ public class GameTests
 		int start = Seconds(game.txt_time.text);
 		Act("wait 10");
 		Assert.InRange(start - Seconds(game.txt_time.text), 9, 11);
-		Act("wait 175");
+		Act("wait 180");
 		Assert.Equal(1, Count("Play LevelFail"));
 		Assert.True(game.pnlFailed.activeSelf);
 		Assert.Equal(0, Score);
@@ -223,7 +223,7 @@ public class GameTests
 		Act("GamePlay.LevelUP 1", "wait 2");
 		Assert.True(game.pnlLevelUp.activeSelf);
 		game = Load("Gameplay", 1);
-		Act("GamePlay.LevelFail 1", "wait 2");
+		Act("GamePlay.LevelFail 1", "wait 3");
 		Assert.True(game.pnlFailed.activeSelf);
 	}
 
@@ -276,7 +276,11 @@ public class GameTests
 		Rigidbody body = route.GetComponent<Rigidbody>();
 		Assert.Equal(route.throttle - route.brake, animator.GetFloat("Speed"), 5);
 		Assert.Equal(route.steering * 45, animator.GetFloat("Direction"), 5);
-		Assert.Equal(body.velocity.z, route.speed);
+		Assert.Equal(1.2f, route.speed);
+		body.velocity = new Vector3(-2, 0, 0);
+		route.transform.forward = new Vector3(-1, 0, 0);
+		Act("wait 0");
+		Assert.Equal(2, route.speed);
 		Assert.Equal(RigidbodyConstraints.FreezeRotation, body.constraints);
 		route.brake = 1;
 		Act("wait 0");
