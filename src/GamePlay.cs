@@ -247,7 +247,7 @@ public class GamePlay : MonoBehaviour {
 				levels[levelNo-1].LevelSetting.enemyLastIndex);
 			GameObject Ob;
 			Ob = Instantiate (enemiesPrefab[_rn], enemyPos [i].transform.position,
-				enemyPos[i].transform.rotation) as GameObject;
+				enemyPos[i].transform.rotation);
 			Ob.SetActive (true);
 		}
 	}
