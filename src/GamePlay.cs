@@ -324,8 +324,7 @@ public class GamePlay : MonoBehaviour {
 		GlobalAudioPlayer.audioPlayer.playSFX ("LevelFail");
 
 		yield return new WaitForSeconds (1.5f);
-		int _totalS = _lvlScore;
-		PlayerPrefs.SetInt ("TotalScore", (_totalS + _totalScore));
+		PlayerPrefs.SetInt ("TotalScore", (_lvlScore + _totalScore));
 		txt_LvlFail.text = _lvlScore.ToString();
 
 
